@@ -348,7 +348,7 @@ public class BatteryIndicator : MonoBehaviour
 		}
 	}
 	
-	public static void flashArrow(GameObject go)
+	public static void flashArrow(GameObject go = null)
 	{
 		if(self.flashTarg != null)
 		{

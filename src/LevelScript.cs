@@ -69,6 +69,7 @@ public class LevelScript : MonoBehaviour {
 
     void Start() {
         self = this;    //collect a reference
+        Menu_LevelSelect.RegisterLevelDidLoad();
     }
 
     /// <summary>
