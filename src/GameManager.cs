@@ -26,6 +26,10 @@ public class GameManager : MonoBehaviour
 	
 	public static void instantiate()
 	{
+		if(Instance == null)
+		{
+			Instance = new GameObject("GameManager").AddComponent<GameManager>();
+		}
 	}
 	
 		/// <summary>

@@ -221,7 +221,7 @@ public class MenuButton : MonoBehaviour {
             }
 
             if (adButton) {
-                GoogleAnalytics.recordEvent("IAS: IAS Ad Clicked: " + AdvertButton.adURL);
+                GoogleAnalytics.recordEvent("IAS: IAS Ad Clicked: " + adURL);
                 Application.OpenURL(adURL);
             }
             //--------------------------------------------------------------

@@ -190,6 +190,9 @@ public class Motorcycle_Controller : MonoBehaviour
             crashed = false;
             isControllable = false;
 
+            timeAllowed = timeArray[Menu_LevelSelect.currentLevelID - 1];
+            timeLeft = timeAllowed;
+
             locked = true;
 
             CameraFollow2D.self.camLookTarget = body.transform;
@@ -372,7 +375,7 @@ public class Motorcycle_Controller : MonoBehaviour
             returnVal = "0.0";
         }
 
-        if (inVal < 1f)
+        else if (inVal < 1f)
         {
             returnVal = "0" + returnVal;
         }
@@ -855,7 +858,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
         Vector3 relativeVelocity = body.transform.InverseTransformDirection(body.velocity);
         forwardSpeed = relativeVelocity.z;
-        fallingSpeed = relativeVelocity.y;
+        fallingSpeed = -relativeVelocity.y;
 
         float forwardSpeedClamped = forwardSpeed;
         if (forwardSpeedClamped > maxSpeed)
@@ -977,7 +980,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
 
 
-            // On touching down on ground or water, the previous step's local vertical speed above
+            // On touching down on ground or water, the previous step's local downward speed above
             // 0.8 crashes the plane; otherwise a touch sound plays on land.
             if ((onGround && !lastOnGround) || (onWater && !lastOnWater))
             {
@@ -985,6 +988,7 @@ public class Motorcycle_Controller : MonoBehaviour
                 {
                     if (BodyTrigger.currentTrigger != null)
                     {
+                        Persistent.crash_reason = Persistent.CRASH_REASON_ROUGH_LANDING;
                         BodyTrigger.currentTrigger.doCrash();
                     }
                 }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The prefabs, built in code: one plain layout for every level, the plane rig and the radar dot.
-/// A level runs along +z from the start point: the pickup pier, three rings, the exit pier, with a
-/// no-fly zone off the course.
+/// A level runs along +z from the start point: the pickup pier, three rings, the exit pier, and past
+/// it, off the course, a no-fly zone.
 /// </summary>
 public static class PrefabBuilder {
 
@@ -56,7 +56,7 @@ public static class PrefabBuilder {
 		exitBeacon.SetActive(false);
 		zone("Exit", "Boarding_2", root, 21, exitBeacon);
 
-		GameObject noFly = GameStart.scaled(GameStart.obj("NoFly", root, 20, 5, 10), 10, 10, 10);
+		GameObject noFly = GameStart.scaled(GameStart.obj("NoFly", root, 0, 5, 150), 200, 20, 200);
 		noFly.tag = "NoFly";
 		GameStart.mesh(noFly);
 		GameStart.box(noFly, true);
