@@ -1,14 +1,32 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace Game.Tests
 {
 	/// <summary>Starts the game as the README does, in a folder of its own, feeds it device
-	/// commands and returns what it printed.</summary>
+	/// commands ("; " between them) and returns what it printed.</summary>
 	public sealed class GameRun
 	{
 		public readonly string Folder = Directory.CreateTempSubdirectory("game").FullName;
+
+		/// <summary>Level N chosen from the level select with digital controls (F6 opens the
+		/// later ones), its brief confirmed, and the plane unlocked.</summary>
+		public static string Level(int level)
+		{
+			return "frames 60; click DigitalButton; frames 5; " + (level > 1 ? "press F6; " : "") + "click " + level + "; frames 25; click BriefButton; frames 100";
+		}
+
+		/// <summary>On level 1: taxi onto the pickup pier, dock and wait until all have boarded.</summary>
+		public const string Board = "key W; frames 100; release W; frames 440";
+
+		/// <summary>After boarding: taxi through the three rings and stop on the exit pier.</summary>
+		public const string TaxiToExit = "key W; frames 280; release W; press DownArrow; frames 40; screen; frames 460";
+
+		/// <summary>After boarding: take off and climb to about 3.5 over the water, throttle released.</summary>
+		public const string TakeOff = "key W; frames 280; key DownArrow; frames 120; release DownArrow; frames 120; release W";
 
 		public string Run(string commands, string proxy = null)
 		{
@@ -29,11 +47,24 @@ namespace Game.Tests
 
 		public string Prefs { get { return File.ReadAllText(Path.Combine(Folder, "PlayerPrefs.json")); } }
 
-		/// <summary>Commands that start level N with digital controls and wait until the plane
-		/// is unlocked.</summary>
-		public static string StartLevel(int level)
+		/// <summary>The last screen listed in the output.</summary>
+		public static string LastScreen(string output)
 		{
-			return "frames 60; click DigitalButton; frames 5; key F6; frames 2; release F6; frames 2; click " + level + "; frames 25; click BriefButton; frames 100";
+			return output.Substring(output.LastIndexOf("--- screen"));
+		}
+
+		/// <summary>Each position `dump Body` printed, in order.</summary>
+		public static float[][] BodyPositions(string output)
+		{
+			MatchCollection found = Regex.Matches(output, @"Body position \(([-0-9.]+), ([-0-9.]+), ([-0-9.]+)\)");
+			float[][] positions = new float[found.Count][];
+			for (int i = 0; i < found.Count; i++) {
+				positions[i] = new float[3];
+				for (int axis = 0; axis < 3; axis++) {
+					positions[i][axis] = float.Parse(found[i].Groups[axis + 1].Value, CultureInfo.InvariantCulture);
+				}
+			}
+			return positions;
 		}
 	}
 }
