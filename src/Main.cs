@@ -7,6 +7,12 @@ using UnityEngine;
 public static class GameStart {
 
 	static void Main(string[] args) {
+		register();
+		Application.LoadLevel(0);
+		Device.Run(System.Console.In);
+	}
+
+	public static void register() {
 		Engine.RegisterScene(0, buildLoadingScene);
 		Engine.RegisterScene(1, SceneBuilder.build);
 		for(int i = 1; i <= 20; i++) {
@@ -15,8 +21,6 @@ public static class GameStart {
 		}
 		Engine.RegisterPrefab(Menu_LevelSelect.bikeString, PrefabBuilder.plane);
 		Engine.RegisterPrefab("radarsphere", PrefabBuilder.radarSphere);
-		Application.LoadLevel(0);
-		Device.Run(System.Console.In);
 	}
 
 	static void buildLoadingScene() {

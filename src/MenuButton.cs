@@ -319,14 +319,14 @@ public class MenuButton : MonoBehaviour {
     }
 
     void doNextLevel() {
-        // From level 12 the rate screen appears once, stored in both PlayerPrefs and memory,
-        // instead of moving on.
+        // From level 12 the enjoy screen, which leads to the rate screen, appears once, stored in
+        // both PlayerPrefs and memory, instead of moving on.
         if ( Menu_LevelSelect.currentLevelID >= 12 &&
                 PlayerPrefs.GetInt( "shownRateScreen" ) != 1 &&
                 !Persistent.shownRateScreen) {
             PlayerPrefs.SetInt( "shownRateScreen", 1 );
             Persistent.shownRateScreen = true;
-            Menu_Ingame.showRateScreen();
+            Menu_Ingame.showEnjoyScreen();
         } else if ( Menu_LevelSelect.currentLevelID != clickTimerDefault ) {
             Menu_LevelSelect.nextLevel();
         } else {

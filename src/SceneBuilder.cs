@@ -123,7 +123,8 @@ public static class SceneBuilder {
 		exit.AddComponent<MenuButton>().exitIngame = true;
 		GameObject forward = hidden(ui("Indicator_Forward", null, 0.9f, 0.4f, 0.08f, 0.12f));
 		GameObject reverse = hidden(ui("Indicator_Reverse", null, 0.9f, 0.4f, 0.08f, 0.12f));
-		controls.controls = new GameObject[] { restart, exit, forward, reverse };
+		GameObject hints = hidden(GameStart.obj("Hints"));
+		controls.controls = new GameObject[] { restart, exit, forward, reverse, hints };
 		controls.bottomControls = new GameObject[] { hidden(ui("Throttle", null, 0.9f, 0.15f)), hidden(ui("Stick", null, 0.1f, 0.15f)) };
 		return controls;
 	}
@@ -132,15 +133,16 @@ public static class SceneBuilder {
 		BatteryIndicator battery = GameStart.obj("BatteryIndicator").AddComponent<BatteryIndicator>();
 		battery.indicator_on = controls.controls[2];
 		battery.indicator_off = controls.controls[3];
-		battery.backPanel = hidden(ui("HintPanel", null, 0.5f, 0.7f, 0.6f, 0.1f)).GetComponent<GUITexture>();
-		battery.textBit1 = text("HintText", null, 0.5f, 0.7f);
-		battery.textBit2 = text("HintShadow", null, 0.5f, 0.7f);
+		GameObject hints = controls.controls[4];
+		battery.backPanel = hidden(ui("HintPanel", hints, 0.5f, 0.7f, 0.6f, 0.1f)).GetComponent<GUITexture>();
+		battery.textBit1 = text("HintText", hints, 0.5f, 0.7f);
+		battery.textBit2 = text("HintShadow", hints, 0.5f, 0.7f);
 		battery.textBit1.gameObject.SetActive(false);
 		battery.textBit2.gameObject.SetActive(false);
-		battery.arrow_left = hidden(ui("ArrowLeft", null, 0.8f, 0.25f, 0.05f, 0.05f));
-		battery.arrow_stick = hidden(ui("ArrowStick", null, 0.2f, 0.25f, 0.05f, 0.05f));
-		battery.arrow_switch = hidden(ui("ArrowSwitch", null, 0.8f, 0.4f, 0.05f, 0.05f));
-		battery.arrow_radar = hidden(ui("ArrowRadar", null, 0.8f, 0.66f, 0.05f, 0.05f));
+		battery.arrow_left = hidden(ui("ArrowLeft", hints, 0.8f, 0.25f, 0.05f, 0.05f));
+		battery.arrow_stick = hidden(ui("ArrowStick", hints, 0.2f, 0.25f, 0.05f, 0.05f));
+		battery.arrow_switch = hidden(ui("ArrowSwitch", hints, 0.8f, 0.4f, 0.05f, 0.05f));
+		battery.arrow_radar = hidden(ui("ArrowRadar", hints, 0.8f, 0.66f, 0.05f, 0.05f));
 	}
 
 	static void buildIngame() {
@@ -153,9 +155,8 @@ public static class SceneBuilder {
 		Winimation wings = menu.WinScreen.AddComponent<Winimation>();
 		wings.leftWingObj = ui("LeftWing", menu.WinScreen, 0.4f, 0.45f);
 		wings.rightWingObj = ui("RightWing", menu.WinScreen, 0.6f, 0.45f);
-		button("WinNext", menu.WinScreen, 0.3f, 0.2f).nextButton = true;
-		button("WinMenu", menu.WinScreen, 0.5f, 0.2f).menuButton = true;
-		button("WinRestart", menu.WinScreen, 0.7f, 0.2f).restartButton = true;
+		button("WinNext", menu.WinScreen, 0.6f, 0.2f).nextButton = true;
+		button("WinMenu", menu.WinScreen, 0.4f, 0.2f).menuButton = true;
 
 		menu.WinScreenLastLevel = hidden(GameStart.obj("WinScreenLastLevel", root));
 		button("LastMenu", menu.WinScreenLastLevel, 0.4f, 0.2f).menuButton = true;
@@ -197,7 +198,7 @@ public static class SceneBuilder {
 		menu.briefReader = menu.briefScreen.AddComponent<BriefReader>();
 		menu.briefReader.levelText = text("BriefLevel", menu.briefScreen, 0.5f, 0.7f);
 		menu.briefReader.timeText = text("BriefTime", menu.briefScreen, 0.5f, 0.6f);
-		button("BriefButton", menu.briefScreen, 0.5f, 0.2f).briefButton = true;
+		button("BriefButton", menu.briefScreen, 0.5f, 0.45f).briefButton = true;
 
 		menu.backScreen = hidden(GameStart.obj("BackScreen", root));
 		for(int i = 1; i <= 3; i++) {

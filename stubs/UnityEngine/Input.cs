@@ -133,7 +133,7 @@ namespace UnityEngine
 				if (go.name != name || !go.activeInHierarchy) continue;
 				Transform t = go.transform;
 				Renderer r = go.renderer;
-				Console.WriteLine(name + " position " + t.position + " euler " + t.eulerAngles + " scale " + t.localScale + (r != null && r.material != null ? " material " + r.material.name : ""));
+				Console.WriteLine(name + " position " + t.position + " euler " + t.eulerAngles + " scale " + t.localScale + (r != null && r.material != null ? " material " + r.material.name : "") + (r != null && !r.enabled ? " hidden" : ""));
 			}
 		}
 	}
