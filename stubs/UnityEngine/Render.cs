@@ -101,11 +101,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float pitch = 1f, volume = 1f;
-		public AudioClip clip;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 
 	public class AnimationState
