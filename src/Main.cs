@@ -42,13 +42,9 @@ public static class GameStart {
 		return go;
 	}
 
-	public static Material material(string name) {
-		return new Material(name);
-	}
-
 	public static MeshRenderer mesh(GameObject go, string materialName = "blank") {
 		MeshRenderer r = go.AddComponent<MeshRenderer>();
-		r.material = material(materialName);
+		r.material = new Material(materialName);
 		return r;
 	}
 

@@ -38,20 +38,20 @@ public static class SceneBuilder {
 		Persistent persistent = GameStart.obj("Persistent").AddComponent<Persistent>();
 		persistent.secondCamera = secondCam.GetComponent<Camera>();
 		persistent.toastText = text("Toast", null, 0.5f, 0.8f);
-		persistent.material_select_lock = GameStart.material("select_lock");
-		persistent.materials_select_blank = GameStart.material("select_blank");
-		persistent.material_select_one = GameStart.material("select_one");
-		persistent.material_select_two = GameStart.material("select_two");
-		persistent.material_select_full = GameStart.material("select_full");
+		persistent.material_select_lock = new Material("select_lock");
+		persistent.materials_select_blank = new Material("select_blank");
+		persistent.material_select_one = new Material("select_one");
+		persistent.material_select_two = new Material("select_two");
+		persistent.material_select_full = new Material("select_full");
 		persistent.radar_quad = hidden(GameStart.obj("MeshRadar"));
 		GameStart.mesh(persistent.radar_quad);
 		GameStart.box(persistent.radar_quad, true);
 		MeshRadar radar = persistent.radar_quad.AddComponent<MeshRadar>();
-		radar.mat_yellow = GameStart.material("radar_yellow");
-		radar.mat_green = GameStart.material("radar_green");
-		radar.mat_white = GameStart.material("radar_white");
-		radar.mat_red = GameStart.material("radar_red");
-		radar.mat_grey = GameStart.material("radar_grey");
+		radar.mat_yellow = new Material("radar_yellow");
+		radar.mat_green = new Material("radar_green");
+		radar.mat_white = new Material("radar_white");
+		radar.mat_red = new Material("radar_red");
+		radar.mat_grey = new Material("radar_grey");
 		persistent.velo_quad = hidden(GameStart.obj("MeshVelo"));
 		GameStart.mesh(persistent.velo_quad);
 		persistent.velo_quad.AddComponent<MeshVelo>().needleHolder = GameStart.obj("Needle", persistent.velo_quad);
@@ -68,8 +68,8 @@ public static class SceneBuilder {
 		sounds.clip_stall = new AudioClip();
 
 		LoopManager loops = GameStart.obj("LoopManager").AddComponent<LoopManager>();
-		loops.mat_loop_enabled = GameStart.material("loop_enabled");
-		loops.mat_loop_disabled = GameStart.material("loop_disabled");
+		loops.mat_loop_enabled = new Material("loop_enabled");
+		loops.mat_loop_disabled = new Material("loop_disabled");
 
 		GameStart.obj("IASConnect").AddComponent<IASConnect>();
 

@@ -61,7 +61,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMenuBackgroundFollowsTheAspectAndZoneMeshesHideWhileTheyWork()
 		{
-			string output = new GameRun().Run("frames 60; dump MenuBackground; " + GameRun.Level(1).Substring(10) + "; dump Pickup; dump NoFly; press B; frames 400; dump Passenger; screen");
+			string output = new GameRun().Run("frames 60; dump MenuBackground; " + GameRun.Level(1) + "; dump Pickup; dump NoFly; press B; frames 400; dump Passenger; screen");
 			Assert.Contains("MenuBackground position (0.50, 0.50, 0.00) euler (-0.00, 0.00, 0.00) scale (0.50, 0.89, 1.00)", output);
 			Assert.Contains("Pickup position (0.00, 0.15, 5.00) euler (-0.00, 0.00, 0.00) scale (2.00, 1.00, 2.00) material blank hidden", output);
 			Assert.Contains("material blank hidden", output.Substring(output.IndexOf("NoFly position")));
