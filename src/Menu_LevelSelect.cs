@@ -377,9 +377,9 @@ public class Menu_LevelSelect : MonoBehaviour {
 			PlayerPrefs.SetInt("badges_"+currentLevelID, finalStars);
 		}
 		
-		// Unlocks the next level with 1; after level 20 this writes badges_21, which the buttons
-		// never read.
-		PlayerPrefs.SetInt("badges_"+(currentLevelID+1),1); //make the next map available.
+		// Unlocks the next level with 1 when it has no badge yet, keeping its stored stars; after
+		// level 20 this writes badges_21, which the buttons never read.
+		if(PlayerPrefs.GetInt("badges_"+(currentLevelID+1)) == 0) PlayerPrefs.SetInt("badges_"+(currentLevelID+1),1); //make the next map available.
 	}
 	
 	public static void LevelCrash() {
