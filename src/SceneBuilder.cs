@@ -43,7 +43,7 @@ public static class SceneBuilder {
 		persistent.material_select_one = new Material("select_one");
 		persistent.material_select_two = new Material("select_two");
 		persistent.material_select_full = new Material("select_full");
-		persistent.radar_quad = hidden(GameStart.obj("MeshRadar"));
+		persistent.radar_quad = hidden(GameStart.scaled(GameStart.obj("MeshRadar"), 0.2f, 0.2f, 0.2f));
 		GameStart.mesh(persistent.radar_quad);
 		GameStart.box(persistent.radar_quad, true);
 		MeshRadar radar = persistent.radar_quad.AddComponent<MeshRadar>();
@@ -52,7 +52,7 @@ public static class SceneBuilder {
 		radar.mat_white = new Material("radar_white");
 		radar.mat_red = new Material("radar_red");
 		radar.mat_grey = new Material("radar_grey");
-		persistent.velo_quad = hidden(GameStart.obj("MeshVelo"));
+		persistent.velo_quad = hidden(GameStart.scaled(GameStart.obj("MeshVelo"), 0.2f, 0.2f, 0.2f));
 		GameStart.mesh(persistent.velo_quad);
 		persistent.velo_quad.AddComponent<MeshVelo>().needleHolder = GameStart.obj("Needle", persistent.velo_quad);
 

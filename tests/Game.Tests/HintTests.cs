@@ -37,7 +37,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheIndicatorFlipsToReverseOnTheWaterAndTheThrottleBacksUp()
 		{
-			string output = new GameRun().Run(GameRun.Level(1) + "; click Indicator_Forward; frames 5; screen; key W; frames 60; dump Body; release W; click Indicator_Reverse; frames 5; screen");
+			string output = new GameRun().Run(GameRun.Level(3) + "; click Indicator_Forward; frames 5; screen; key W; frames 60; dump Body; release W; click Indicator_Reverse; frames 5; screen");
 			string[] screens = output.Split("--- screen");
 			Assert.Contains("texture Indicator_Reverse", screens[1]);
 			Assert.DoesNotContain("Indicator_Forward", screens[1]);
