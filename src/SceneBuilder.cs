@@ -97,7 +97,7 @@ public static class SceneBuilder {
 		levelSelect.phoneText = hud.AddComponent<iPhoneTextCS>();
 		levelSelect.phoneText.subFont = GameStart.obj("HUDShadow", hud);
 		levelSelect.phoneText.subFont.AddComponent<GUIText>();
-		GameObject moreGames = hidden(ui("MoreGames", null, 0.9f, 0.75f));
+		GameObject moreGames = hidden(ui("MoreGames", null, 0.75f, 0.9f));
 		moreGames.AddComponent<MenuButton>().moreGamesButton = true;
 		levelSelect.moreGamesButton = moreGames.GetComponent<GUITexture>();
 		intro.moreGamesButton = moreGames;
