@@ -16,7 +16,7 @@ namespace Game.Tests
 		public void TheInHouseAdvertShowsItsImageOnTheIntroAndAfterALevelAndOpensItsLink()
 		{
 			string output = Run("frames 60; screen; dump AdvertButton; click AdvertButton; frames 3; " + GameRun.Level(1)
-				+ "; press B; frames 400; press B; frames 600; screen; dump AdvertButton; click AdvertButton; frames 3",
+				+ "; " + GameRun.SkipToWin + "; screen; dump AdvertButton; click AdvertButton; frames 3",
 				List("/ad/1.json", "1", "3"), Png("/img/1.png", 320, 90), Png("/img/3.png", 640, 288));
 			string[] parts = output.Split("--- screen");
 			Assert.Contains("texture AdvertButton 320x90", parts[1]);
@@ -38,7 +38,7 @@ namespace Game.Tests
 			Assert.Contains("texture PreBanner1 100x50\ntexture Star1\ntexture PreBanner2 120x60\ntexture Star2\ntexture PreBanner3 140x70\ntexture Star3\ntexture Continue\ntexture Exit", parts[1]);
 			Assert.Contains("OpenURL: http://ads.example/go/pre2", parts[1]);
 			Assert.DoesNotContain("PreBanner", parts[2]);
-			Assert.DoesNotContain("PreBanner", parts[2]);
+			Assert.DoesNotContain("PreBanner", parts[3]);
 			Assert.Equal(4, parts.Length);
 			Assert.EndsWith("Application.Quit", output.TrimEnd());
 		}

@@ -25,6 +25,10 @@ namespace Game.Tests
 		/// <summary>After boarding: taxi through the three rings and stop on the exit pier.</summary>
 		public const string TaxiToExit = "key W; frames 280; release W; press DownArrow; frames 40; screen; frames 460";
 
+		/// <summary>At a level's start: jump to the pickup pier, board, jump to the exit pier and
+		/// alight, skipping the rings.</summary>
+		public const string SkipToWin = "press B; frames 400; press B; frames 600";
+
 		/// <summary>After boarding: take off and climb to about 3.5 over the water, throttle released.</summary>
 		public const string TakeOff = "key W; frames 280; key DownArrow; frames 120; release DownArrow; frames 120; release W";
 

@@ -39,10 +39,10 @@ namespace Game.Tests
 		[Fact]
 		public void TheResultButtonsLeadOnAndTheRateScreenShowsOnceFromLevelTwelve()
 		{
-			string skip = "; press B; frames 400; press B; frames 600";
+			string skip = "; " + GameRun.SkipToWin;
 			string output = new GameRun().Run(GameRun.Level(11) + skip + "; press Return; frames 5; screen; frames 50; click BriefButton; frames 100; screen; press R; frames 100; screen"
 				+ skip + "; click WinNext; frames 30; screen; click EnjoyYes; frames 30; screen; click RateNo; frames 50; screen; click BriefButton; frames 100; click MoreGames; frames 2; click ExitIngame; frames 30; screen"
-				+ "; click 1; frames 50; click BriefButton; frames 100; press B; frames 400; press B; frames 600; click WinMenu; frames 5; screen; click undo; frames 5; click RateMeButton; frames 2");
+				+ "; click 1; frames 50; click BriefButton; frames 100" + skip + "; click WinMenu; frames 5; screen; click undo; frames 5; click RateMeButton; frames 2");
 			string[] screens = output.Split("--- screen");
 			Assert.Contains("text BriefLevel: Level 12", screens[1]);
 			Assert.Contains("[Time: 85.0s]", screens[2]);

@@ -33,7 +33,7 @@ namespace Game.Tests
 		{
 			GameRun game = new GameRun();
 			System.IO.File.WriteAllText(System.IO.Path.Combine(game.Folder, "PlayerPrefs.json"), "{\"levelMax\":2,\"badges_1\":1,\"badges_2\":3}");
-			string output = game.Run(GameRun.Level(1) + "; press B; frames 400; press B; frames 600; screen");
+			string output = game.Run(GameRun.Level(1) + "; " + GameRun.SkipToWin + "; screen");
 			Assert.Contains("text WinText: Penalty: Went off course!", GameRun.LastScreen(output));
 			Assert.Contains("\"badges_1\":3", game.Prefs);
 			Assert.Contains("\"badges_2\":3", game.Prefs);
