@@ -8,6 +8,12 @@ public static class SceneBuilder {
 
 	const float menuY = 50f;
 
+	/// <summary>
+	/// Size of the radar and speed dials, which sit 0.666 in front of the camera: about a quarter
+	/// of the screen's height, so the radar's box covers only the dial.
+	/// </summary>
+	const float dialSize = 0.2f;
+
 	static GameObject ui(string name, GameObject parent, float x, float y, float w = 0.15f, float h = 0.08f) {
 		GameObject go = GameStart.scaled(GameStart.obj(name, parent, x, y), w, h, 1);
 		go.AddComponent<GUITexture>();
@@ -43,7 +49,7 @@ public static class SceneBuilder {
 		persistent.material_select_one = new Material("select_one");
 		persistent.material_select_two = new Material("select_two");
 		persistent.material_select_full = new Material("select_full");
-		persistent.radar_quad = hidden(GameStart.scaled(GameStart.obj("MeshRadar"), 0.2f, 0.2f, 0.2f));
+		persistent.radar_quad = hidden(GameStart.scaled(GameStart.obj("MeshRadar"), dialSize, dialSize, dialSize));
 		GameStart.mesh(persistent.radar_quad);
 		GameStart.box(persistent.radar_quad, true);
 		MeshRadar radar = persistent.radar_quad.AddComponent<MeshRadar>();
@@ -52,7 +58,7 @@ public static class SceneBuilder {
 		radar.mat_white = new Material("radar_white");
 		radar.mat_red = new Material("radar_red");
 		radar.mat_grey = new Material("radar_grey");
-		persistent.velo_quad = hidden(GameStart.scaled(GameStart.obj("MeshVelo"), 0.2f, 0.2f, 0.2f));
+		persistent.velo_quad = hidden(GameStart.scaled(GameStart.obj("MeshVelo"), dialSize, dialSize, dialSize));
 		GameStart.mesh(persistent.velo_quad);
 		persistent.velo_quad.AddComponent<MeshVelo>().needleHolder = GameStart.obj("Needle", persistent.velo_quad);
 
