@@ -68,11 +68,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Tangent of half the vertical field of view.</summary>
+		float HalfTan { get { return (float)System.Math.Tan(fieldOfView * Mathf.PI / 360f); } }
+
 		Vector3 ViewDirection(Vector3 screen)
 		{
-			float tan = Mathf.Sin(fieldOfView * Mathf.PI / 360f) / (float)System.Math.Cos(fieldOfView * Mathf.PI / 360f);
 			float nx = screen.x / Screen.width * 2 - 1, ny = screen.y / Screen.height * 2 - 1;
-			return new Vector3(nx * tan * Screen.width / Screen.height, ny * tan, 1);
+			return new Vector3(nx * HalfTan * Screen.width / Screen.height, ny * HalfTan, 1);
 		}
 
 		public Ray ScreenPointToRay(Vector3 screen) { return new Ray(transform.position, transform.rotation * ViewDirection(screen)); }
@@ -82,8 +84,7 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 world)
 		{
 			Vector3 v = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-			float tan = Mathf.Sin(fieldOfView * Mathf.PI / 360f) / (float)System.Math.Cos(fieldOfView * Mathf.PI / 360f);
-			float nx = v.x / v.z / (tan * Screen.width / Screen.height), ny = v.y / v.z / tan;
+			float nx = v.x / v.z / (HalfTan * Screen.width / Screen.height), ny = v.y / v.z / HalfTan;
 			return new Vector3((nx + 1) / 2 * Screen.width, (ny + 1) / 2 * Screen.height, v.z);
 		}
 	}
