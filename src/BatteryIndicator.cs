@@ -196,6 +196,7 @@ public class BatteryIndicator : MonoBehaviour
 			// forward.
 			if(BodyTrigger.finish == false && Motorcycle_Controller.crash == false && Motorcycle_Controller.self != null && Motorcycle_Controller.self.onGround == false)
 			{
+				goingForward = true;
 				setForward(true);
 			}	
 		}

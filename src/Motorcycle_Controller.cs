@@ -213,7 +213,7 @@ public class Motorcycle_Controller : MonoBehaviour
     void Update()
     {
         if (projector) {
-            projector.transform.eulerAngles = new Vector3(90,body.transform.rotation.y,0f);
+            projector.transform.eulerAngles = new Vector3(90,body.transform.eulerAngles.y,0f);
         }
 
         // T toggles the engine between 1 and 5.
@@ -907,9 +907,10 @@ public class Motorcycle_Controller : MonoBehaviour
         overWater = false;
         onWater = false;
 
-        // Both rear wheels cast down up to 130 units past the collider. A miss adds 0 distance, so
-        // it lowers the average altitude.
-        if (Physics.Raycast(wheel_rear_right.transform.position, Vector3.up * -1f, out hit, wheel_rear_right.collider.bounds.extents.y + 130f, bit))
+        // Both rear wheels cast down without a length limit, so a wheel misses only under the
+        // surface or with nothing below it. A miss adds 0 distance, so it lowers the average
+        // altitude.
+        if (Physics.Raycast(wheel_rear_right.transform.position, Vector3.up * -1f, out hit, Mathf.Infinity, bit))
         {
             altitude += hit.distance;
             if (hit.collider != null)
@@ -924,7 +925,7 @@ public class Motorcycle_Controller : MonoBehaviour
         {
             groundedFlag = false;
         }
-        if (Physics.Raycast(wheel_rear_left.transform.position, Vector3.up * -1f, out hit, wheel_rear_left.collider.bounds.extents.y + 130f, bit))
+        if (Physics.Raycast(wheel_rear_left.transform.position, Vector3.up * -1f, out hit, Mathf.Infinity, bit))
         {
             altitude += hit.distance;
 
@@ -1138,6 +1139,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
         // These previous-step values drive the edge checks above, so they must be stored last.
         lastOnGround = onGround;
+        lastOnWater = onWater;
         lastFallingSpeed = fallingSpeed;
         last_state = LevelScript.state;
         last_altitude = altitude;

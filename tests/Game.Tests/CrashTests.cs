@@ -11,7 +11,7 @@ namespace Game.Tests
 		[Fact]
 		public void ADivePulledUpTooLateIsACrashLandingAndTheButtonRestarts()
 		{
-			string output = new GameRun().Run(Flying + "; key UpArrow; frames 70; release UpArrow; key DownArrow; frames 25; screen; frames 15; release DownArrow; frames 200; screen; click CrashRestart; frames 60; screen");
+			string output = new GameRun().Run(Flying + "; press T; key UpArrow; frames 55; release UpArrow; key DownArrow; frames 15; screen; frames 45; release DownArrow; frames 200; screen; click CrashRestart; frames 60; screen");
 			string[] screens = output.Split("--- screen");
 			Assert.Contains("text Toast: Low Altitude!", screens[1]);
 			Assert.Contains("text RestartText: Crash Landing!", screens[2]);
@@ -20,11 +20,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AGentleTouchdownUnderThrottleLandsSafely()
+		public void AGentleTouchdownLandsSafelyUnderThrottleOrWithout()
 		{
 			string output = new GameRun().Run(Flying + "; key W; key UpArrow; frames 25; release UpArrow; frames 900; dump Body; screen");
 			Assert.DoesNotContain("RestartText", output);
 			Assert.Equal(0.15f, GameRun.BodyPositions(output).Last()[1], 2);
+			string unthrottled = new GameRun().Run(Flying + "; key UpArrow; frames 70; release UpArrow; key DownArrow; frames 40; release DownArrow; frames 200; dump Body; screen");
+			Assert.DoesNotContain("RestartText", unthrottled);
+			Assert.Equal(0.15f, GameRun.BodyPositions(unthrottled).Last()[1], 2);
 		}
 
 		[Fact]

@@ -46,10 +46,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InTheAirItMustBeOnWater()
+		public void InTheAirItMustBeOnWaterEvenHighAboveIt()
 		{
-			string output = new GameRun().Run(GameRun.Level(1) + "; " + GameRun.Board + "; " + GameRun.TakeOff + "; click Indicator_Forward; frames 5; screen");
-			Assert.Contains("text HintText: Must be on water!", GameRun.LastScreen(output));
+			string output = new GameRun().Run(GameRun.Level(1) + "; " + GameRun.Board + "; " + GameRun.TakeOff + "; click Indicator_Forward; frames 5; screen; "
+				+ "key W; key DownArrow; frames 800; key LeftArrow; frames 700; dump Body; click Indicator_Forward; frames 5; screen");
+			string[] screens = output.Split("--- screen");
+			Assert.Contains("text HintText: Must be on water!", screens[1]);
+			Assert.True(GameRun.BodyPositions(output)[0][1] > 140, "climbed");
+			Assert.Contains("text HintText: Must be on water!", screens[2]);
+			Assert.DoesNotContain("Indicator_Reverse", screens[2]);
+		}
+
+		[Fact]
+		public void ReverseSetOnTheWaterTurnsForwardWhenThePlaneLiftsOff()
+		{
+			string output = new GameRun().Run(GameRun.Level(1) + "; " + GameRun.Board + "; " + GameRun.TakeOff + "; key W; key UpArrow; frames 45; release UpArrow; frames 300; click Indicator_Forward; frames 3; screen; key DownArrow; frames 160; dump Body; dump Trail1; screen");
+			string[] screens = output.Split("--- screen");
+			Assert.Contains("texture Indicator_Reverse", screens[1]);
+			Assert.True(GameRun.BodyPositions(output)[0][1] > 2, "lifted off");
+			Assert.Contains("Trail1 position", screens[1]);
+			Assert.Contains("texture Indicator_Forward", screens[2]);
 		}
 	}
 }
