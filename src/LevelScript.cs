@@ -284,9 +284,7 @@ public class LevelScript : MonoBehaviour {
                         }
                     } else if (!hidden_hint_speed) {
                         if (((inPickupArea && almostStopped) || (!BatteryIndicator.goingForward || ControlHandler.brakeDown) )) {
-                            // This sets the hidden flag to false, so the condition is re-tested
-                            // and hideAll is called every step it holds.
-                            hidden_hint_speed = false;
+                            hidden_hint_speed = true;
                             BatteryIndicator.hideAll();
                         }
                     }
@@ -333,7 +331,7 @@ public class LevelScript : MonoBehaviour {
 
                 //wait for all passengers to board..
                 passengersBoarded = 0;
-                if (passengersBoarded < numPassengers) {
+                if (passengersBoarded <= numPassengers) {
                     foreach ( Passenger aPassenger in LevelScript.passengers ) {
                         aPassenger.transform.LookAt(Motorcycle_Controller.self.jetiTarget.transform);
                         // Only the yaw of the look rotation is kept so passengers stay upright.
@@ -530,7 +528,7 @@ public class LevelScript : MonoBehaviour {
 
                 //wait for passengers to alight
                 passengersBoarded = 0;
-                if (passengersBoarded < numPassengers) {
+                if (passengersBoarded <= numPassengers) {
                     foreach ( Passenger aPassenger in LevelScript.passengers ) {
                         //walk away from plane
                         Vector3 diffToTarget = Motorcycle_Controller.self.jetiTarget.transform.position - aPassenger.transform.position;

@@ -96,7 +96,9 @@ public class LoopScript : MonoBehaviour {
     void deactivateMe() {
         if ( outerRing ) {
             outerRing.SetActive( false );
-            outerRing.renderer.material = LoopManager.self.mat_loop_disabled;
+            if ( outerRing.renderer && outerRing.renderer.material && LoopManager.self ) {
+                outerRing.renderer.material = LoopManager.self.mat_loop_disabled;
+            }
         }
         if (innerRing) {
             if (!isBeacon) {

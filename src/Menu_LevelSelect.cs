@@ -141,13 +141,14 @@ public class Menu_LevelSelect : MonoBehaviour {
 				Ray ray2 = Camera.main.ScreenPointToRay(touch.position);
 				RaycastHit hit2;
 				if (Physics.Raycast(ray2, out hit2)) {
-					if(hit2.collider != null) {
+					if(hit2.collider != null && hit2.collider.gameObject.name == "undo") {
+						showIntro();
+					} else if(hit2.collider != null) {
 						
 						if(loadingScreen != null)
 							loadingScreen.SetActive(true);
 						
-						// Touch hits are parsed as level numbers without the "undo" check done for
-						// the mouse.
+						// Touch hits other than "undo" are parsed as level numbers, as for the mouse.
 						int lev = int.Parse(hit2.collider.gameObject.name);
 						
 						LoadLevel(lev,true);
