@@ -88,8 +88,8 @@ public class GameManager : MonoBehaviour
 				}
 		wwwJSON.Dispose();
 	
-		// Only images 1 to 3 are downloaded; index 0 never gets a texture.
-		for(int i = 1; i <= 3; i++)
+		// The images of all four indexes 0 to 3 are downloaded.
+		for(int i = 0; i <= 3; i++)
 		{
 				WWW wwwImage = new WWW(preBannerImageURL[i]);
 				yield return wwwImage;

@@ -176,8 +176,9 @@ public class IASConnect : MonoBehaviour
 				return true;
 			}
 		}
-		// While the list is still downloading, a lookup restarts the whole download.
-		if((initialised == true)&&(waitingForJSON == true))
+		// A lookup before the list was ever requested starts its download; one already running is
+		// left to finish.
+		if(initialised == false)
 		{
 			reset();
 		}

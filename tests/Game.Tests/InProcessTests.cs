@@ -51,6 +51,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAdvertAskedForWhileTheAdListDownloadsLeavesTheDownloadRunning()
+		{
+			WWW download = null;
+			Run(() => { IASConnect.reset(); download = IASConnect.jsonWWW; IASConnect.simpleAdvert(); });
+			Assert.Same(download, IASConnect.jsonWWW);
+		}
+
+		[Fact]
 		public void TheAndroidToastAndDatePickerGoThroughTheBridge()
 		{
 			string output = Run(() => { NativeTools.doToast("Rate us"); NativeTools.getDate(); });
