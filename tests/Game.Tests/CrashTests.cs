@@ -6,12 +6,10 @@ namespace Game.Tests
 {
 	public class CrashTests
 	{
-		static readonly string Flying = GameRun.Level(1) + "; " + GameRun.Board + "; " + GameRun.TakeOff;
-
 		[Fact]
 		public void ADivePulledUpTooLateIsACrashLandingAndTheButtonRestarts()
 		{
-			string output = new GameRun().Run(Flying + "; press T; key UpArrow; frames 55; release UpArrow; key DownArrow; frames 15; screen; frames 45; release DownArrow; frames 200; screen; click CrashRestart; frames 60; screen");
+			string output = new GameRun().Run(GameRun.Flying + "; press T; key UpArrow; frames 55; release UpArrow; key DownArrow; frames 15; screen; frames 45; release DownArrow; frames 200; screen; click CrashRestart; frames 60; screen");
 			string[] screens = output.Split("--- screen");
 			Assert.Contains("text Toast: Low Altitude!", screens[1]);
 			Assert.Contains("text RestartText: Crash Landing!", screens[2]);
@@ -22,10 +20,10 @@ namespace Game.Tests
 		[Fact]
 		public void AGentleTouchdownLandsSafelyUnderThrottleOrWithout()
 		{
-			string output = new GameRun().Run(Flying + "; key W; key UpArrow; frames 25; release UpArrow; frames 900; dump Body; screen");
+			string output = new GameRun().Run(GameRun.Flying + "; key W; key UpArrow; frames 25; release UpArrow; frames 900; dump Body; screen");
 			Assert.DoesNotContain("RestartText", output);
 			Assert.Equal(0.15f, GameRun.BodyPositions(output).Last()[1], 2);
-			string unthrottled = new GameRun().Run(Flying + "; key UpArrow; frames 70; release UpArrow; key DownArrow; frames 40; release DownArrow; frames 200; dump Body; screen");
+			string unthrottled = new GameRun().Run(GameRun.Flying + "; key UpArrow; frames 70; release UpArrow; key DownArrow; frames 40; release DownArrow; frames 200; dump Body; screen");
 			Assert.DoesNotContain("RestartText", unthrottled);
 			Assert.Equal(0.15f, GameRun.BodyPositions(unthrottled).Last()[1], 2);
 		}
@@ -34,7 +32,7 @@ namespace Game.Tests
 		public void TheNoFlyZoneCountsDownToShotDownAndThrottleRestarts()
 		{
 			string watch = string.Concat(Enumerable.Repeat("; frames 50; screen", 30));
-			string output = new GameRun().Run(Flying + watch + "; key W; frames 3; release W; frames 60; screen");
+			string output = new GameRun().Run(GameRun.Flying + watch + "; key W; frames 3; release W; frames 60; screen");
 			for (int n = 10; n >= 0; n--) {
 				Assert.Contains("text Toast: " + (n % 2 == 0 ? "Turn back! (" : "No fly zone! (") + n + ")", output);
 			}

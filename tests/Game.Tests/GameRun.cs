@@ -32,6 +32,9 @@ namespace Game.Tests
 		/// <summary>After boarding: take off and climb to about 3.5 over the water, throttle released.</summary>
 		public const string TakeOff = "key W; frames 280; key DownArrow; frames 120; release DownArrow; frames 120; release W";
 
+		/// <summary>Level 1 boarded and the plane in the air.</summary>
+		public static readonly string Flying = Level(1) + "; " + Board + "; " + TakeOff;
+
 		public string Run(string commands, string proxy = null)
 		{
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Game.dll")) {

@@ -48,7 +48,7 @@ namespace Game.Tests
 		[Fact]
 		public void InTheAirItMustBeOnWaterEvenHighAboveIt()
 		{
-			string output = new GameRun().Run(GameRun.Level(1) + "; " + GameRun.Board + "; " + GameRun.TakeOff + "; click Indicator_Forward; frames 5; screen; "
+			string output = new GameRun().Run(GameRun.Flying + "; click Indicator_Forward; frames 5; screen; "
 				+ "key W; key DownArrow; frames 800; key LeftArrow; frames 700; dump Body; click Indicator_Forward; frames 5; screen");
 			string[] screens = output.Split("--- screen");
 			Assert.Contains("text HintText: Must be on water!", screens[1]);
@@ -60,7 +60,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReverseSetOnTheWaterTurnsForwardWhenThePlaneLiftsOff()
 		{
-			string output = new GameRun().Run(GameRun.Level(1) + "; " + GameRun.Board + "; " + GameRun.TakeOff + "; key W; key UpArrow; frames 45; release UpArrow; frames 300; click Indicator_Forward; frames 3; screen; key DownArrow; frames 160; dump Body; dump Trail1; screen");
+			string output = new GameRun().Run(GameRun.Flying + "; key W; key UpArrow; frames 45; release UpArrow; frames 300; click Indicator_Forward; frames 3; screen; key DownArrow; frames 160; dump Body; dump Trail1; screen");
 			string[] screens = output.Split("--- screen");
 			Assert.Contains("texture Indicator_Reverse", screens[1]);
 			Assert.True(GameRun.BodyPositions(output)[0][1] > 2, "lifted off");
