@@ -81,7 +81,7 @@ public class Menu_LevelSelect : MonoBehaviour {
 		
 		if(Persistent.testing) {
 			for(int i=1;i<=20;i++) {
-				((MeshRenderer)GameObject.Find(i+"").GetComponent<MeshRenderer>()).enabled = false;
+				GameObject.Find(i+"").GetComponent<MeshRenderer>().enabled = false;
 			}
 		}
 	}

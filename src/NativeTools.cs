@@ -37,7 +37,7 @@ public class NativeTools : MonoBehaviour {
         AndroidJavaClass toastie = new AndroidJavaClass("android.widget.Toast");
         AndroidJavaObject stringie = new AndroidJavaObject("java.lang.String",inString);
         AndroidJavaRunnable updateHandler = new AndroidJavaRunnable(() => {
-            AndroidJavaObject toastObject = toastie.CallStatic<AndroidJavaObject>("makeText", activity, (AndroidJavaObject)stringie, 0);
+            AndroidJavaObject toastObject = toastie.CallStatic<AndroidJavaObject>("makeText", activity, stringie, 0);
             toastObject.Call("show");
         });
         activity.Call("runOnUiThread", updateHandler);
