@@ -416,7 +416,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
             if (goodToGo)
             {
-                if (LevelScript.state == 3)
+                if (LevelScript.state == LevelScript.STATE_FLIGHT)
                 {
                     if (timeAllowed > 0)
                     {
@@ -1004,7 +1004,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
 
         {
-            if (LevelScript.state != 2 && LevelScript.state != 5)
+            if (LevelScript.state != LevelScript.STATE_BOARDING && LevelScript.state != LevelScript.STATE_ALIGHTING)
             {
                 // The high camera is kept on the ground and for the first 10 steps after leaving
                 // it.
@@ -1057,27 +1057,27 @@ public class Motorcycle_Controller : MonoBehaviour
             g.transform.localEulerAngles = new Vector3(fold_actual, 0f, 0f);
         }
 
-        // Flap targets change only on a state change: states 2 and 5 raise them to -90, and states
-        // 3 and 6 return them to 0.
+        // Flap targets change only on a state change: boarding and alighting raise them to -90, and
+        // flight and finished return them to 0.
         if (last_state != LevelScript.state)
         {
-            if (LevelScript.state == 2)
+            if (LevelScript.state == LevelScript.STATE_BOARDING)
             {
                 flap_targ = -90f;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_up, true, 0.5f);
             }
-            if (LevelScript.state == 3)
+            if (LevelScript.state == LevelScript.STATE_FLIGHT)
             {
                 flap_targ = 0f;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_down, true, 0.5f);
             }
 
-            if (LevelScript.state == 5)
+            if (LevelScript.state == LevelScript.STATE_ALIGHTING)
             {
                 flap_targ = -90f;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_up, true, 0.5f);
             }
-            if (LevelScript.state == 6)
+            if (LevelScript.state == LevelScript.STATE_FINISHED)
             {
                 flap_targ = 0f;
                 SoundHandler.playClip(SoundHandler.self.clip_gear_down, true, 0.5f);
